@@ -1,0 +1,71 @@
+using Ixtalor.Plugins.ScomEventsDataFlow.Models;
+using AutoMapper;
+using Microsoft.EntityFrameworkCore;
+using Ixtalor.Plugins.ScomEventsDataFlow.Configuration;
+
+namespace Ixtalor.Plugins.ScomEventsDataFlow.Services.Implementation;
+
+/// <summary>
+/// Reads English alerts from the monitoring views; the context's connection is set per call.
+/// </summary>
+public class ScomProvider: IScomProvider
+{
+	private readonly IMapper _mapper;
+	private readonly ScomContext _context;
+
+	public ScomProvider(IMapper mapper, ScomContext context)
+	{
+		_mapper = mapper;
+		_context = context;
+	}
+
+	public async Task<long?> GetLastModified(string connectionString, TimeZoneInfo? timeZone = null)
+	{
+		_context.SetConnectionString(connectionString);
+
+		// MaxAsync over a nullable column yields null when no rows match.
+		var lastModified = await _context
+								 .Alerts
+								 .AsNoTracking()
+								 .Where(val => val.LanguageCode == "ENU")
+								 .MaxAsync(val => val.LastModified);
+
+		// Shifts by BaseUtcOffset only, ignoring daylight saving. Without a value or zone the
+		// result is the Unix epoch, 0, not null.
+		var timestamp = (lastModified.HasValue && timeZone != null
+				? new DateTimeOffset(lastModified.Value.AddHours(timeZone.BaseUtcOffset.TotalHours))
+				: default(DateTimeOffset))
+			.ToUnixTimeSeconds();
+
+		return timestamp;
+	}
+	
+	public async Task<IEnumerable<ScomAlert>> GetLastModifiedEvents(
+		string connectionString,
+		long lastModified,
+		int eventsCount,
+		TimeZoneInfo? timeZone = null)
+	{
+		_context.SetConnectionString(connectionString);
+
+		// The watermark is read back as a UTC DateTime without undoing the zone shift, so it is
+		// compared in the shifted time.
+		var lastModifiedValue = DateTimeOffset.FromUnixTimeSeconds(lastModified).DateTime;
+
+		var scomAlerts = await _context
+							 .Alerts
+							 .AsNoTracking()
+							 .Where(x => x.LanguageCode == "ENU")
+							 .Where(x => x.LastModified >= lastModifiedValue)
+							 .OrderBy(x => x.LastModified)
+							 .Take(eventsCount)
+							 .ToListAsync();
+
+		// The zone is passed through mapping options under "TzInfo"; the profile's resolvers here
+		// pass null instead.
+		var mapping = _mapper.Map<IEnumerable<ScomAlert>>(scomAlerts,
+										 opt => { opt.Items["TzInfo"] = timeZone; });
+
+		return mapping;
+	}
+}
