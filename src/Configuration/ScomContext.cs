@@ -9,26 +9,13 @@ namespace Ixtalor.Plugins.ScomEventsDataFlow.Configuration;
 /// <summary>
 /// Read-only context over monitoring views; the provider is chosen per call by connection string.
 /// </summary>
-public class ScomContext: DbContext
+public partial class ScomContext: DbContext
 {
 	public DbSet<Alert> Alerts { get; set; }
     	public DbSet<Class> Classes { get; set; }
     	public DbSet<Object> Objects { get; set; }
 
     	public ScomContext() { }
-    
-    	/// <summary>
-    	/// Runs the base configuration with a fresh options builder; the builder holding the
-    	/// connection string is not kept by the context.
-    	/// </summary>
-    	public void SetConnectionString(string connectionString)
-    	{
-    		var optionsBuilder = new DbContextOptionsBuilder();
-
-    		optionsBuilder.UseSqlServer(connectionString);
-
-    		base.OnConfiguring(optionsBuilder);
-    	}
 
     	protected override void OnModelCreating(ModelBuilder modelBuilder)
     	{

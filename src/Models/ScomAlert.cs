@@ -8,13 +8,13 @@ namespace Ixtalor.Plugins.ScomEventsDataFlow.Models;
 public class ScomAlert
 {
     /// <summary>
-    /// These attributes are System.Text.Json ones, while the push serializes with Newtonsoft, which
-    /// ignores them, so the posted names are the C# property names.
+    /// These attributes are System.Text.Json ones, and the push serializes with System.Text.Json,
+    /// so the posted names are the ones declared here.
     /// </summary>
     [JsonPropertyName("id")] public Guid? Id { get; set; }
 	
 	/// <summary>
-	/// Not set by the mapper profile, so it stays null unless mapped elsewhere.
+	/// LastModified shifted by the zone that the mapping is given under "TzInfo".
 	/// </summary>
 	[JsonPropertyName("@timestamp")] public DateTimeOffset? Timestamp { get; set; }
 

@@ -1,7 +1,8 @@
 using System.Collections;
 using System.Text;
-using Newtonsoft.Json;
+using System.Text.Json;
 using Microsoft.Extensions.Options;
+using Ixtalor.Plugins.ScomEventsDataFlow.Configuration;
 using Ixtalor.Plugins.ScomEventsDataFlow.Models;
 using Ixtalor.Plugins.ScomEventsDataFlow.HttpServices;
 
@@ -41,7 +42,7 @@ public class StreamDataCollectorApiHttpService : IStreamDataCollectorApiHttpServ
 	    var streamUri = new Uri(new Uri(_baseUri), $"{StreamDataApiUri}?streamKey={streamKey}");
 
 	    var request = new StringContent(
-		    JsonConvert.SerializeObject(events),
+		    JsonSerializer.Serialize(events),
 		    Encoding.UTF8,
 		    "application/json");
 
@@ -52,7 +53,7 @@ public class StreamDataCollectorApiHttpService : IStreamDataCollectorApiHttpServ
  		    // Header is set on this client's defaults; the client is disposed after the call, so
  		    // it is not shared.
  		    client.DefaultRequestHeaders.TryAddWithoutValidation(
- 			    "X-Ixlevio-Userspace-Id", userspaceId.ToString());
+ 			    Constants.UserspaceHeader, userspaceId.ToString());
 
 		    // Limits the post to 30 seconds; a timeout throws an OperationCanceledException.
 		    var cts = new CancellationTokenSource(_defaultTimeout);

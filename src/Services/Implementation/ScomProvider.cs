@@ -30,8 +30,13 @@ public class ScomProvider: IScomProvider
 								 .Where(val => val.LanguageCode == "ENU")
 								 .MaxAsync(val => val.LastModified);
 
-		// Shifts by BaseUtcOffset only, ignoring daylight saving. Without a value or zone the
-		// result is the Unix epoch, 0, not null.
+		if (!lastModified.HasValue)
+		{
+			return null;
+		}
+
+		// Shifts by BaseUtcOffset only, ignoring daylight saving. Without a zone the result is
+		// default(DateTimeOffset) in Unix seconds.
 		var timestamp = (lastModified.HasValue && timeZone != null
 				? new DateTimeOffset(lastModified.Value.AddHours(timeZone.BaseUtcOffset.TotalHours))
 				: default(DateTimeOffset))
