@@ -110,7 +110,8 @@ public class PluginTaskStrategy: IPluginTaskStrategy
 		// same batch next run.
 		await _streamDataCollectorApiHttpService.PushEvents(streamKey, events, userspaceId);
 
-		result.LastModified = lastModified;
+		// ScomAlert.LastModified is not shifted; the watermark is, as on the first run.
+		result.LastModified = lastModified + (long)timeZone.BaseUtcOffset.TotalSeconds;
 
 		return result.ToDictionary();
 	}

@@ -11,6 +11,20 @@ using ScomDatabase;
 namespace ScomEventsDataFlow.Tests;
 
 /// <summary>
+/// The tests run with a local zone other than UTC, so that a view time taken as the machine's
+/// local time shows.
+/// </summary>
+internal static class LocalZone
+{
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void SetNewYork()
+    {
+        Environment.SetEnvironmentVariable("TZ", "America/New_York");
+        TimeZoneInfo.ClearCachedData();
+    }
+}
+
+/// <summary>
 /// Records each request and answers with Status.
 /// </summary>
 public sealed class RecordingHandler : HttpMessageHandler

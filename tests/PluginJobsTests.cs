@@ -84,9 +84,13 @@ public class PluginJobsTests
     [Theory]
     [InlineData("Europe/Moscow", 3 * 3600)]
     [InlineData("Not/A_Zone", 0)]
-    public async Task FirstRun_ShiftsWatermarkByTheTimeZone_UnknownOnesRunAsUtc(string timeZone, long shift)
+    public async Task Runs_ShiftWatermarkByTheTimeZone_AndUndoTheShiftToRead_UnknownOnesRunAsUtc(string timeZone, long shift)
     {
         using var host = new PluginHost();
         Assert.Equal(NewestEnu + shift, await host.Run(timeZone: timeZone));
+
+        Assert.Equal(NewestEnu + shift, await host.Run(lastModified: FirstEnu + shift, timeZone: timeZone));
+        var (_, body) = Assert.Single(host.Handler.Requests);
+        Assert.Equal(2, JsonDocument.Parse(body).RootElement.GetArrayLength());
     }
 }

@@ -8,13 +8,12 @@ namespace Ixtalor.Plugins.ScomEventsDataFlow.Helpers;
 public static class TimestampResolver
 {
 	/// <summary>
-	/// Shifts by the zone's BaseUtcOffset when one is given, as ScomProvider.GetLastModified does.
-	/// new DateTimeOffset(DateTime) takes its offset from the value's Kind: Utc gives offset zero,
-	/// while Unspecified or Local use the host machine's local offset.
+	/// Takes the value as UTC, as the view's times are, and shifts it by the zone's BaseUtcOffset
+	/// when one is given, as ScomProvider.GetLastModified does.
 	/// </summary>
 	public static long? ResolveTimestamp(DateTime? value, TimeZoneInfo? timeZone)
 		=> value.HasValue
-			? new DateTimeOffset(value.Value.AddHours(timeZone?.BaseUtcOffset.TotalHours ?? 0)).ToUnixTimeSeconds()
+			? new DateTimeOffset(value.Value.AddHours(timeZone?.BaseUtcOffset.TotalHours ?? 0), TimeSpan.Zero).ToUnixTimeSeconds()
 			: null;
 
 	public static string? ResolvePriority(byte? priority) => ResolveName<Priority>(priority);

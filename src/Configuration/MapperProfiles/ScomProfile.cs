@@ -25,7 +25,7 @@ public class ScomProfile: Profile
                 // TimeZoneInfo under that key in the Map call's options. Without it, the
                 // lookup throws; a value of another type fails the cast.
                 opt.MapFrom((src, _, __, context) => new DateTimeOffset(src.LastModified!.Value.AddHours(((TimeZoneInfo)context.Items["TzInfo"])
-                .BaseUtcOffset.TotalHours))); })
+                .BaseUtcOffset.TotalHours), TimeSpan.Zero)); })
             .ForMember(dst => dst.Name, opt => opt.MapFrom(src => src.Name))
             .ForMember(dst => dst.Description, opt => opt.MapFrom(src => src.Description))
             .ForMember(dest => dest.Priority , 

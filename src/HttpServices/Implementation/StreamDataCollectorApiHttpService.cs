@@ -56,7 +56,7 @@ public class StreamDataCollectorApiHttpService : IStreamDataCollectorApiHttpServ
  			    Constants.UserspaceHeader, userspaceId.ToString());
 
 		    // Limits the post to 30 seconds; a timeout throws an OperationCanceledException.
-		    var cts = new CancellationTokenSource(_defaultTimeout);
+		    using var cts = new CancellationTokenSource(_defaultTimeout);
 		    
 		    var response = await client.PostAsync(streamUri, request, cts.Token);
 

@@ -35,11 +35,11 @@ public class ScomProvider: IScomProvider
 			return null;
 		}
 
-		// Shifts by BaseUtcOffset only, ignoring daylight saving. Without a zone the result is
-		// default(DateTimeOffset) in Unix seconds.
+		// The view's times are UTC. Shifts by BaseUtcOffset only, ignoring daylight saving, so
+		// that GetLastModifiedEvents can undo the shift exactly. Without a zone nothing is shifted.
 		var timestamp = (lastModified.HasValue && timeZone != null
-				? new DateTimeOffset(lastModified.Value.AddHours(timeZone.BaseUtcOffset.TotalHours))
-				: default(DateTimeOffset))
+				? new DateTimeOffset(lastModified.Value.AddHours(timeZone.BaseUtcOffset.TotalHours), TimeSpan.Zero)
+				: new DateTimeOffset(lastModified.Value, TimeSpan.Zero))
 			.ToUnixTimeSeconds();
 
 		return timestamp;
@@ -53,9 +53,10 @@ public class ScomProvider: IScomProvider
 	{
 		_context.SetConnectionString(connectionString);
 
-		// The watermark is read back as a UTC DateTime without undoing the zone shift, so it is
-		// compared in the shifted time.
-		var lastModifiedValue = DateTimeOffset.FromUnixTimeSeconds(lastModified).DateTime;
+		// The watermark is shifted by the zone's BaseUtcOffset (see GetLastModified); the shift is
+		// undone so that it is compared with the view's UTC times.
+		var lastModifiedValue = DateTimeOffset.FromUnixTimeSeconds(lastModified).DateTime
+			.AddHours(-(timeZone?.BaseUtcOffset.TotalHours ?? 0));
 
 		var scomAlerts = await _context
 							 .Alerts
