@@ -4,6 +4,7 @@ using Ixtalor.Plugins.Abstractions;
 using Ixtalor.Plugins.Abstractions.Exceptions;
 using Ixtalor.Plugins.Abstractions.Extensions;
 using Ixtalor.Plugins.Abstractions.Models;
+using Ixtalor.Plugins.ScomEventsDataFlow.Configuration;
 using Ixtalor.Plugins.ScomEventsDataFlow.Extensions;
 using Ixtalor.Plugins.ScomEventsDataFlow.Helpers;
 using Ixtalor.Plugins.ScomEventsDataFlow.HttpServices;
@@ -71,7 +72,7 @@ public class PluginTaskStrategy: IPluginTaskStrategy
 		var connectionString = ConnectionStringBuilder.Create(host, port, login, password, dbName);
 		
 		// An unknown or unmapped zone id falls back to UTC instead of failing.
-		var timeZone = GetTimeZoneInfo(config.TimeZone ?? "UTC");
+		var timeZone = GetTimeZoneInfo(config.TimeZone ?? Constants.DefaultTimeZoneId);
 
 		// The first run only records the current newest timestamp and pushes nothing, so older
 		// alerts are never sent.

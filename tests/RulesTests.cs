@@ -1,5 +1,6 @@
 using System.Collections;
 using AutoMapper;
+using Ixtalor.Plugins.ScomEventsDataFlow.Configuration;
 using Ixtalor.Plugins.ScomEventsDataFlow.Helpers;
 using Ixtalor.Plugins.ScomEventsDataFlow.HttpServices;
 using Ixtalor.Plugins.ScomEventsDataFlow.Models;
@@ -27,7 +28,7 @@ public class RulesTests
         };
 
         var moscow = TimeZoneInfo.FindSystemTimeZoneById("Europe/Moscow");
-        var mapped = mapper.Map<ScomAlert>(alert, opt => opt.Items["TzInfo"] = moscow);
+        var mapped = mapper.Map<ScomAlert>(alert, opt => opt.Items[Constants.AutoMapper.TzInfo] = moscow);
 
         Assert.Equal(("High", "Warning", "Acknowledged", "Critical"),
             (mapped.Priority, mapped.Severity, mapped.ResolutionState, mapped.ObjectHealthState));
@@ -37,7 +38,7 @@ public class RulesTests
             (mapped.ObjectId, mapped.ClassId, mapped.RuleId));
         Assert.Equal(("C:", "web01", true), (mapped.ObjectDisplayName, mapped.ObjectPath, mapped.ObjectInMaintenanceMode));
 
-        var empty = mapper.Map<ScomAlert>(new Alert(), opt => opt.Items["TzInfo"] = moscow);
+        var empty = mapper.Map<ScomAlert>(new Alert(), opt => opt.Items[Constants.AutoMapper.TzInfo] = moscow);
         Assert.True(empty is { Priority: null, ObjectHealthState: null, TimeRaised: null, Timestamp: null });
     }
 

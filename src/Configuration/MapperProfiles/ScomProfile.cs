@@ -24,7 +24,7 @@ public class ScomProfile: Profile
                 // Every mapping that reads context.Items["TzInfo"] needs the caller to pass a
                 // TimeZoneInfo under that key in the Map call's options. Without it, the
                 // lookup throws; a value of another type fails the cast.
-                opt.MapFrom((src, _, __, context) => new DateTimeOffset(src.LastModified!.Value.AddHours(((TimeZoneInfo)context.Items["TzInfo"])
+                opt.MapFrom((src, _, __, context) => new DateTimeOffset(src.LastModified!.Value.AddHours(((TimeZoneInfo)context.Items[Constants.AutoMapper.TzInfo])
                 .BaseUtcOffset.TotalHours), TimeSpan.Zero)); })
             .ForMember(dst => dst.Name, opt => opt.MapFrom(src => src.Name))
             .ForMember(dst => dst.Description, opt => opt.MapFrom(src => src.Description))

@@ -27,7 +27,7 @@ public class ScomProvider: IScomProvider
 		var lastModified = await _context
 								 .Alerts
 								 .AsNoTracking()
-								 .Where(val => val.LanguageCode == "ENU")
+								 .Where(val => val.LanguageCode == Constants.Db.LanguageCode)
 								 .MaxAsync(val => val.LastModified);
 
 		if (!lastModified.HasValue)
@@ -61,7 +61,7 @@ public class ScomProvider: IScomProvider
 		var scomAlerts = await _context
 							 .Alerts
 							 .AsNoTracking()
-							 .Where(x => x.LanguageCode == "ENU")
+							 .Where(x => x.LanguageCode == Constants.Db.LanguageCode)
 							 .Where(x => x.LastModified >= lastModifiedValue)
 							 .OrderBy(x => x.LastModified)
 							 .Take(eventsCount)
@@ -70,7 +70,7 @@ public class ScomProvider: IScomProvider
 		// The zone is passed through mapping options under "TzInfo"; the profile's resolvers here
 		// pass null instead.
 		var mapping = _mapper.Map<IEnumerable<ScomAlert>>(scomAlerts,
-										 opt => { opt.Items["TzInfo"] = timeZone; });
+										 opt => { opt.Items[Constants.AutoMapper.TzInfo] = timeZone; });
 
 		return mapping;
 	}
