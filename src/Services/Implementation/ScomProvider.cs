@@ -37,12 +37,10 @@ public class ScomProvider: IScomProvider
 
 		// The view's times are UTC. Shifts by BaseUtcOffset only, ignoring daylight saving, so
 		// that GetLastModifiedEvents can undo the shift exactly. Without a zone nothing is shifted.
-		var timestamp = (lastModified.HasValue && timeZone != null
+		return (timeZone != null
 				? new DateTimeOffset(lastModified.Value.AddHours(timeZone.BaseUtcOffset.TotalHours), TimeSpan.Zero)
 				: new DateTimeOffset(lastModified.Value, TimeSpan.Zero))
 			.ToUnixTimeSeconds();
-
-		return timestamp;
 	}
 	
 	public async Task<IEnumerable<ScomAlert>> GetLastModifiedEvents(
