@@ -10,7 +10,7 @@ using Xunit;
 namespace ScomEventsDataFlow.Tests;
 
 /// <summary>
-/// The rules the jobs rest on: the mapper profile, the connection string and the push.
+/// What the task rests on: the mapper profile, the connection string and the push.
 /// </summary>
 public class RulesTests
 {

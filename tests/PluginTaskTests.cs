@@ -9,10 +9,10 @@ using Xunit;
 namespace ScomEventsDataFlow.Tests;
 
 /// <summary>
-/// The jobs, run through PluginTaskBootstrap's wiring on scom.sql's alerts: ENU ones last modified
+/// The task, run through PluginTaskBootstrap's wiring on scom.sql's alerts: ENU ones last modified
 /// at 08:00:05, 10:15:00 and 12:00:00 on 2026-12-01 (UTC), and a DEU one at 13:00:01.
 /// </summary>
-public class PluginJobsTests
+public class PluginTaskTests
 {
     private const long FirstEnu = 1796112005;
     private const long SecondEnu = 1796120100;
